@@ -1,0 +1,58 @@
+using System;
+using Android.App;
+using Android.Content;
+using Android.Runtime;
+using Android.Locations;
+
+namespace Sugar.Uzlet
+{
+
+    [Application]
+    public class UzletApplication: Android.App.Application, ILocationListener
+    {
+        /// <summary>
+        /// Xamarin.Android needs this handle constructor to create the Java-side application
+        /// instance.
+        /// </summary>
+        public UzletApplication(IntPtr handle, JniHandleOwnership ownerShip)
+          : base(handle, ownerShip)
+        {
+        }
+
+        public static string DeviceID;
+
+        public static string GMAP_API_KEY;
+
+        public override void OnCreate()
+        {
+            base.OnCreate();
+            // Read once at process start; UzletActivity returns this static, so it stays null
+            // until OnCreate has run.
+            DeviceID = Android.Provider.Settings.Secure.GetString(this.ContentResolver, Android.Provider.Settings.Secure.AndroidId);
+            GMAP_API_KEY = "";
+        }
+
+        // ILocationListener
+
+        public void OnLocationChanged(Android.Locations.Location location)
+        {
+            // Each value is sent as text built with the current culture, so the decimal separator
+            // follows the device locale.
+            Sugar.Web.WebView.SetArgument("latitude", location.Latitude+"");
+            Sugar.Web.WebView.SetArgument("longitude", location.Longitude+"");
+            Sugar.Web.WebView.SetArgument("accuracy", location.Accuracy+"");
+        }
+
+        public void OnProviderDisabled(string provider)
+        {
+        }
+
+        public void OnProviderEnabled(string provider)
+        {
+        }
+
+        public void OnStatusChanged(string provider, Availability status, Bundle extras)
+        {
+        }
+    }
+}
