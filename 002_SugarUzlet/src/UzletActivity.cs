@@ -6,7 +6,6 @@ using Microsoft.AppCenter.Analytics;
 
 namespace Sugar.Uzlet
 {
-    [System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Android.Build.Tasks", "12.3.0.26")]
     public partial class Resource
     {
         
@@ -34,6 +33,8 @@ namespace Sugar.Uzlet
         {
             return UzletApplication.DeviceID;
         }
+
+        protected override MenuOption[] Config => Environment?.Menu;
 
     }
 }

@@ -3,6 +3,7 @@ using Android.App;
 using Android.Content;
 using Android.Runtime;
 using Android.Locations;
+using Android.OS;
 
 namespace Sugar.Uzlet
 {
@@ -30,6 +31,7 @@ namespace Sugar.Uzlet
             // until OnCreate has run.
             DeviceID = Android.Provider.Settings.Secure.GetString(this.ContentResolver, Android.Provider.Settings.Secure.AndroidId);
             GMAP_API_KEY = "";
+            ((LocationManager)GetSystemService(LocationService)).RequestLocationUpdates(LocationManager.GpsProvider, 0, 0, this);
         }
 
         // ILocationListener
