@@ -30,11 +30,19 @@ namespace Sugar
             private set => Preferences.Set(nameof(ActiveEnvironment), value);
         }
 
-        public SugarConfiguration Active => environments.FirstOrDefault(x => x.Name == ActiveEnvironment);
+        public SugarConfiguration Active
+        {
+            get
+            {
+                var name = ActiveEnvironment;
+                return environments.FirstOrDefault(x => x.Name == name);
+            }
+        }
 
         public void SwapEnvironment()
         {
-            var index = Array.FindIndex(environments, x => x.Name == ActiveEnvironment);
+            var name = ActiveEnvironment;
+            var index = Array.FindIndex(environments, x => x.Name == name);
             ActiveEnvironment = environments[(index + 1) % environments.Length].Name;
         }
     }
