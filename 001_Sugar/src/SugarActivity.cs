@@ -70,7 +70,7 @@ namespace Sugar
             else
                 UpdateSelectedTabStyles(0);
             // The pager is created only after environments are loaded, so mVpPager is null until
-            // then; OnNewIntent dereferences it without a check.
+            // then.
             await envTask;
             mVpPager = CreateViewPager();
 
@@ -86,7 +86,7 @@ namespace Sugar
                 var dataStr = intent.Data.ToString();
                 if (dataStr.Contains("?"))
 				{
-                    if (mVpPager.Adapter!=null)
+                    if (mVpPager?.Adapter!=null)
 					{
                         // Only the text after the first "?" is kept; anything after a second "?"
                         // is dropped.

@@ -38,11 +38,17 @@ namespace Sugar
             nointernet = (ImageView)view.FindViewById(Resource.Id.nointernet);
             mWebView = (CustomWebView)view.FindViewById(Resource.Id.webview);
 
-            // mVpPager must be set before the view is created, because its paging switch is handed
-            // to the web view.
+            // A restored page takes its pager and Url back.
+            mVpPager ??= (CustomViewPager)viewGroup;
+            Url ??= bundle?.GetString(nameof(Url));
             mWebView.ApplySugarSettings(this, this.mVpPager.SetPagingEnabled, this.SetProgressDelegate);
             this.loadUrl(this.Url);
             return view;
+        }
+
+        public override void OnSaveInstanceState(Bundle outState)
+        {
+            outState.PutString(nameof(Url), Url);
         }
 
         public void loadUrl(string str)

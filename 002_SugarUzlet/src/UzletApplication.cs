@@ -4,6 +4,7 @@ using Android.Content;
 using Android.Runtime;
 using Android.Locations;
 using Android.OS;
+using static System.FormattableString;
 
 namespace Sugar.Uzlet
 {
@@ -38,11 +39,9 @@ namespace Sugar.Uzlet
 
         public void OnLocationChanged(Android.Locations.Location location)
         {
-            // Each value is sent as text built with the current culture, so the decimal separator
-            // follows the device locale.
-            Sugar.Web.WebView.SetArgument("latitude", location.Latitude+"");
-            Sugar.Web.WebView.SetArgument("longitude", location.Longitude+"");
-            Sugar.Web.WebView.SetArgument("accuracy", location.Accuracy+"");
+            Sugar.Web.WebView.SetArgument("latitude", Invariant($"{location.Latitude}"));
+            Sugar.Web.WebView.SetArgument("longitude", Invariant($"{location.Longitude}"));
+            Sugar.Web.WebView.SetArgument("accuracy", Invariant($"{location.Accuracy}"));
         }
 
         public void OnProviderDisabled(string provider)

@@ -21,6 +21,7 @@ namespace AndroidX.Fragment.App
 	{
 		public View View { get; internal set; }
 		public virtual View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState) => null;
+		public virtual void OnSaveInstanceState(Bundle outState) { }
 	}
 
 	public class FragmentActivity : Activity { public FragmentManager SupportFragmentManager { get; } = new(); }

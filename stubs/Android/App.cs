@@ -94,7 +94,12 @@ namespace Android.Content.PM
 
 namespace Android.OS
 {
-	public class Bundle : Java.Lang.Object { }
+	public class Bundle : Java.Lang.Object
+	{
+		readonly Dictionary<string, string> strings = new();
+		public void PutString(string key, string value) => strings[key] = value;
+		public string GetString(string key) => strings.GetValueOrDefault(key);
+	}
 }
 
 namespace Android.Net

@@ -14,12 +14,7 @@ namespace Java.Lang
 		public Object(IntPtr handle, Android.Runtime.JniHandleOwnership transfer) { }
 	}
 
-	public sealed class String : Object, ICharSequence
-	{
-		readonly string value;
-		public String(string value) => this.value = value;
-		public override string ToString() => value;
-	}
+	public sealed class String : Object, ICharSequence { public String(string value) { } }
 }
 
 namespace Java.Interop
@@ -35,16 +30,11 @@ namespace Android.Runtime
 {
 	public enum JniHandleOwnership { DoNotTransfer }
 
-	/// <summary>Ids are the constants of the Resource classes, named as the resources.</summary>
 	public static class ResourceIdManager
 	{
 		public static void UpdateIdValues() { }
 
-		internal static IEnumerable<Type> Types => AppDomain.CurrentDomain.GetAssemblies().SelectMany<Assembly, Type>(a =>
-		{
-			try { return a.GetTypes(); }
-			catch (ReflectionTypeLoadException e) { return e.Types.OfType<Type>(); }
-		});
+		internal static IEnumerable<Type> Types => AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => a.GetTypes());
 
 		static IEnumerable<FieldInfo> Fields(string kind) =>
 			Types.Where(t => t.Name == kind && t.DeclaringType?.Name == "Resource").SelectMany(t => t.GetFields());

@@ -1,5 +1,4 @@
 // Stand-in of Mono.Android's views, widgets and web view, so the app builds and runs off Android.
-// The screen is a text dump of the views; a web view really fetches its page with HttpClient.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -14,7 +13,7 @@ using Android.Views;
 
 namespace Android.Views
 {
-	public enum ViewStates { Visible = 0, Invisible = 4, Gone = 8 }
+	public enum ViewStates { Visible = 0, Gone = 8 }
 	public enum GravityFlags { NoGravity = 0, Top = 48 }
 	public class MotionEvent : Java.Lang.Object { }
 
@@ -174,7 +173,6 @@ namespace Android.Webkit
 			chromeClient.OnProgressChanged(this, 100);
 		}
 
-		/// <summary>Plays a page script of the form name.method() or name.method('text') on the added interfaces.</summary>
 		public void EvaluateJavascript(string script, IValueCallback resultCallback)
 		{
 			var call = script.Split('.', '(', '\'', ')');

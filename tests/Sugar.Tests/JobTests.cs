@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -7,6 +8,7 @@ using System.Threading.Tasks;
 using Android.App;
 using Android.Content;
 using Android.Locations;
+using Android.OS;
 using Android.Runtime;
 using Android.Views;
 using Android.Widget;
@@ -58,6 +60,12 @@ namespace Sugar.Tests
 			Assert.Equal(new[] { "https://uzlet.example/", "https://uzlet.example/rendelesek" }, Adapter.Fragments.Select(x => x.Url));
 			Assert.Equal(ViewStates.Visible, SugarActivity.ts.Visibility);
 			Assert.Equal(66, activity.FindViewById(Resource.Id.imageView).PaddingTop);
+
+			var saved = new Bundle();
+			FirstPage.OnSaveInstanceState(saved);
+			var restored = new SugarFragment();
+			restored.OnCreateView(LayoutInflater.From(activity), Pager, saved);
+			Assert.Equal(FirstPage.Url, restored.Url);
 		}
 
 		[Fact]
@@ -102,6 +110,8 @@ namespace Sugar.Tests
 		[Fact]
 		public void Link_ReplacesLivePageQueryAndReloads_AppendsToMenu_IgnoresDataWithoutQuery()
 		{
+			SugarActivity.mVpPager = null;
+			new Instrumentation().CallActivityOnNewIntent(new UzletActivity(), new Intent(null, Android.Net.Uri.Parse("uzlet://megnyit?a=1")));
 			var activity = Start();
 			foreach (var data in new[] { "uzlet://megnyit", "uzlet://megnyit?a=1", "uzlet://megnyit?b=2" })
 				new Instrumentation().CallActivityOnNewIntent(activity, new Intent(null, Android.Net.Uri.Parse(data)));
@@ -137,6 +147,7 @@ namespace Sugar.Tests
 		public void LocationFixAndDeviceId_ReachTheNextLoadEscaped()
 		{
 			Start();
+			CultureInfo.CurrentCulture = new("hu");
 			var fix = new Location(LocationManager.GpsProvider) { Latitude = 47.5, Longitude = 19.25, Accuracy = 5 };
 			((LocationManager)Application.Context.GetSystemService(Context.LocationService)).SetTestProviderLocation(LocationManager.GpsProvider, fix);
 			Sugar.Web.WebView.SetArgument("megjegyzes", "a b&c");
