@@ -35,9 +35,9 @@ namespace Sugar
         public void InvokeAction(string data)
         {
             // Messages are dropped silently once the web view has been collected.
-            if (hybridWebView != null && hybridWebView.TryGetTarget(out var hwr))
+            if (hybridWebView != null && hybridWebView.TryGetTarget(out var webView))
             {
-                hwr.ReceiveMessageAsync(data);
+                webView.ReceiveMessageAsync(data);
             }
         }
 

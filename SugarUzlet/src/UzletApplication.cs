@@ -16,8 +16,8 @@ namespace Sugar.Uzlet
         /// Xamarin.Android needs this handle constructor to create the Java-side application
         /// instance.
         /// </summary>
-        public UzletApplication(IntPtr handle, JniHandleOwnership ownerShip)
-          : base(handle, ownerShip)
+        public UzletApplication(IntPtr handle, JniHandleOwnership ownership)
+          : base(handle, ownership)
         {
         }
 
