@@ -181,9 +181,6 @@ namespace Sugar
 
         protected virtual void UpdateSelectedTabStyles(int position)
         {
-            var colorSelected = Resources.GetColor(Resource.Color.colorPrimary, Theme);
-            var colorDefault = Color.Black;
-
             ts.TabIndicatorColor = (int)Color.White;
             ts.DrawFullUnderline = false;
         }
